@@ -1,0 +1,10 @@
+using UnityEngine;
+
+/// <summary>
+/// Carries no state or behaviour of its own.
+/// </summary>
+public class EditingElements : MonoBehaviour
+{
+   
+
+}
