@@ -187,13 +187,14 @@ public class SQLManager : MonoBehaviour {
         string op = condition ?? string.Empty;
         string tail = endCondition ?? string.Empty;
         string bound = value ?? string.Empty;
-        // Quotes come off the fragments only when both sides carry one. Otherwise a value wrapped
-        // in its own quotes is unwrapped and doubled quotes collapsed, so "'O''Brien'" binds
-        // O'Brien.
+        // Quotes come off the fragments only when both sides carry one, and the value between
+        // them has its doubled quotes collapsed. Otherwise a value wrapped in its own quotes is
+        // unwrapped and doubled quotes collapsed, so "'O''Brien'" binds O'Brien.
         if (op.EndsWith("'") && tail.StartsWith("'"))
         {
             op = op.Substring(0, op.Length - 1);
             tail = tail.Substring(1);
+            bound = bound.Replace("''", "'");
         }
         else if (bound.Length >= 2 && bound.StartsWith("'") && bound.EndsWith("'"))
         {
