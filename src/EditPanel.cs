@@ -49,7 +49,7 @@ public class EditPanel : MonoBehaviour
             // copied.
             if (fieldElements[i].GetComponent<InputField>().text.Equals(string.Empty)){
                 isEmpty = true; break;}
-            fieldElementsString[i] = fieldElements[i].GetComponent<InputField>().text.Replace("'", "''");
+            fieldElementsString[i] = fieldElements[i].GetComponent<InputField>().text;
         }
        
 
@@ -62,12 +62,12 @@ public class EditPanel : MonoBehaviour
             {
                 string[] fieldesSelected = new string[] {"id_grupo","nombre" };
                 // Values go by position: input 0 to id_grupo, input 1 to nombre.
-                sqlManager.update(table, fieldesSelected, fieldElementsString, "id_grupo", "='", escapedIdentifier + "'");
+                sqlManager.update(table, fieldesSelected, fieldElementsString, "id_grupo", "=", "'" + escapedIdentifier + "'");
             }
             else
             {
                 string[] fieldesSelected = new string[] { "correo", "nombres", "apellidos" };
-                sqlManager.update(table, fieldesSelected, fieldElementsString, "correo", " = '", escapedIdentifier + "'");
+                sqlManager.update(table, fieldesSelected, fieldElementsString, "correo", " = ", "'" + escapedIdentifier + "'");
             }
             GameObject emergentTextUpdateSuccess=Instantiate(popUp,GameObject.FindWithTag("Emergent").transform);
             emergentTextUpdateSuccess.GetComponent<PopUp>().newPopUp("The data has been updated. To show data updated press refresh.", PopUp.INFORMATION);

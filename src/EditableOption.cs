@@ -21,16 +21,16 @@ public class EditableOption : MonoBehaviour
     }
 
     /// <summary>
-    /// Any table other than "grupo" is keyed by "correo". Quotes are doubled before the value
-    /// reaches the query text.
+    /// Any table other than "grupo" is keyed by "correo". The key is bound as a parameter, as
+    /// shown.
     /// </summary>
     public void deleteElement() {
         if (table.Equals("grupo"))
         {
-            sqlManager.delete(table, "id_grupo", identifierEditable.text.Replace("'", "''"));
+            sqlManager.delete(table, "id_grupo", identifierEditable.text);
         }
         else {
-            sqlManager.delete(table, "correo", identifierEditable.text.Replace("'", "''"));
+            sqlManager.delete(table, "correo", identifierEditable.text);
         }
         // The row object is destroyed right after the delete call, whatever the delete did.
         Destroy(this.gameObject);

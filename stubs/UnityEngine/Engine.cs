@@ -139,7 +139,8 @@ namespace UnityEngine
         static void DestroyNow(Object o)
         {
             var go = o as GameObject;
-            if (go == null)
+            if (o.destroyed) return;
+            if (ReferenceEquals(go, null))
             {
                 var c = (Component)o;
                 c.gameObject.components.Remove(c);
