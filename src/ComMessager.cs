@@ -376,7 +376,7 @@ public class ComMessager : MonoBehaviour
 
 
                 }
-                if (resolve2[0].Equals("1002") && resolve2[1].Equals("1") && LinearMovementApparatus.modeContinuous == 2)
+                if (resolve2[0].Equals("1002") && resolve2[2].Equals("1") && LinearMovementApparatus.modeContinuous == 2)
                 {
                     LinearMovementApparatus.printReturnToZero(resolve2[1]);
                 }

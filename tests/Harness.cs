@@ -56,6 +56,13 @@ public class Harness : IDisposable
         for (float t = 0; t < seconds; t += step) Engine.Frame(step);
     }
 
+    /// <summary>The instrument sends a line, and the program reads it in the next frames.</summary>
+    public void Say(string line, int instrument = 0)
+    {
+        instruments[instrument].Send(line);
+        Run(0.2f);
+    }
+
     /// <summary>Runs frames until the condition holds; fails after maxSeconds of game time.</summary>
     public void Until(Func<bool> condition, float maxSeconds = 5)
     {
@@ -94,9 +101,17 @@ public class Harness : IDisposable
         return Find<SoftSuiteConfig>();
     }
 
-    /// <summary>Fills the test form and starts the test of type typeIndex.</summary>
+    /// <summary>Enrols a subject and a group when there are none, fills the test form and starts
+    /// the test of type typeIndex.</summary>
     public static void StartTest(SoftSuiteConfig window, int typeIndex, string fileName = "session")
     {
+        window.correoUser.text = "ann@lab.org";
+        window.nameUser.text = "Ann";
+        window.lastNameUser.text = "Lee";
+        window.newSubject();
+        window.groupIdentifier.text = "G1";
+        window.groupName.text = "Morning";
+        window.newGroup();
         window.actualizarFormularioPrueba();
         window.typeTest.value = typeIndex;
         window.filenamer.text = fileName;

@@ -99,6 +99,8 @@ public static class Scene
         for (int i = 1; i <= 9; i++)
             Obj<Text>("slot" + i, cardSorting.gameObject, "slot" + i).gameObject.AddComponent<Animation>();
         cardSorting.experimentScores = results.gameObject;
+        Fill(cardSorting.gameObject);
+        cardSorting.playTest.interactable = cardSorting.discardButton.interactable = false;
         Prefab(cardSorting.gameObject);
 
         var linear = Obj<LinearMovementApparatus>("LinearMovementApparatus");
