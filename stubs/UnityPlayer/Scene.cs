@@ -113,11 +113,15 @@ public static class Scene
         linear.recordButton = Obj<Button>("recordButton", linear.gameObject);
         linear.recordButton.gameObject.AddComponent<Image>();
         linear.recordButton.gameObject.AddComponent<Animation>();
-        Inactive(linear.recordButton.gameObject);
+        Fill(linear.gameObject);
+        // Dialogs and the record button start hidden; the screen shows them.
+        foreach (GameObject hidden in new[] { linear.recordButton.gameObject, linear.emergentSpace, linear.blocker, linear.whatHand, linear.returnToZero,
+            linear.readyToStartContinuos, linear.endOfContinuous, linear.infoRandom, linear.goToCorner, linear.goToCornerCont, linear.checkContinuous })
+            Inactive(hidden);
         Prefab(linear.gameObject);
 
         var lcd = Obj<Virtual_LCD_Control>("Virtual_LCD_Control");
-        lcd.onLoadBar_Test_inProgress = Obj<Animation>("onLoadBar_Test_inProgress", lcd.gameObject, null).gameObject;
+        lcd.onLoadBar_Test_inProgress = Inactive(Obj<Animation>("onLoadBar_Test_inProgress", lcd.gameObject, null).gameObject);
         Prefab(lcd.gameObject);
 
         var depth = Obj<DepthPerception>("DepthPerception");
