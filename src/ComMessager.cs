@@ -140,8 +140,8 @@ public class ComMessager : MonoBehaviour
 
 
 
-        // Only "Sensor's calibration" clears the stored light setup, so a later "Calibration Done"
-        // writes a fresh set.
+        // Only "Sensor's calibration" clears the stored light setup and the collected samples, so a
+        // later "Calibration Done" writes a fresh set.
         if (rData.Equals("Calibrating") || rData.Equals("Sensor's calibration"))
         {
             GameObject test = GameObject.FindWithTag("DesignerTestButton");
@@ -151,6 +151,7 @@ public class ComMessager : MonoBehaviour
             if (rData.Equals("Sensor's calibration"))
             {
                 sqlManager.freeQuery("delete from setuplight");
+                Main.cleanListCalib();
             }
 
         }
