@@ -50,10 +50,11 @@ public class StartTests
             var entries = Harness.All<ACom>().ToList();
             Assert.Equal(System.IO.Ports.SerialPort.GetPortNames(), entries.Select(a => a.titulo.text));
             Assert.All(entries, a => Assert.False(a.toggle.interactable));
-            run.Run(9.9f);
+            run.Run(9.5f, 0.5f);
             Assert.All(entries, a => Assert.Equal("", a.specificTitle.text));
-            run.Run(0.2f);
+            run.Run(0.6f);
             Assert.All(entries, a => Assert.Equal("Unknown Device", a.specificTitle.text));
+            entries[0].changeState();
             Harness.Find<ComManager>().refreshComPorts();
             run.Run(0.1f);
             Assert.All(entries, a => Assert.True(a == null));
