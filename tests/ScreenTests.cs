@@ -127,49 +127,29 @@ public class ScreenTests
         }
     }
 
-    [Fact]
-    public void IllusionatorShowsTheLastReadingAgainstItsMaximumAndStopsTheDeviceOnClose()
+    [Theory]
+    [InlineData("0,0,0,14015", "The Illusionator", 0, "1003", "Ames's Window", "60 / 80", 0.75f, "0,0,1004")]
+    [InlineData("0,0,0,13010", "Color Mixer", 1, "1002", "Custom", "60 / 120", 0.5f, "1002")]
+    public void IllusionatorAndColorMixerShowTheLastReadingAgainstTheirMaximumAndClose(string identification, string title, int type,
+        string startCode, string typeName, string level, float fill, string lastWritten)
     {
         using (var run = new Harness(1))
         {
-            SoftSuiteConfig window = run.OpenWindow("0,0,0,14015");
-            Assert.Equal("The Illusionator", window.title.text);
-            Harness.StartTest(window, 0);
-            Assert.EndsWith("1003", run.Device.Received);
+            SoftSuiteConfig window = run.OpenWindow(identification);
+            Assert.Equal(title, window.title.text);
+            Harness.StartTest(window, type);
+            Assert.EndsWith(startCode, run.Device.Received);
             var test = Harness.Find<IllusionatorTest>();
-            Assert.Equal("Ames's Window", test.testTypeLabel.text);
-            run.Say("0,80,120,14015");
+            Assert.Equal(typeName, test.testTypeLabel.text);
+            run.Say("0,80,120," + identification.Substring(6));
             run.Say("0,1,40,300");
             run.Say("0,1,60,450");
-            Assert.Equal(new[] { "450 rpm", "60 / 80" }, new[] { test.rpmLabel.text, test.levelLabel.text });
-            Assert.Equal(0.75f, test.levelIndicator.fillAmount);
+            Assert.Equal(new[] { "450 rpm", level }, new[] { test.rpmLabel.text, test.levelLabel.text });
+            Assert.Equal(fill, test.levelIndicator.fillAmount);
             window.destroyIllusionatorExp();
             run.Run(0.1f);
             Assert.True(test == null);
-            Assert.EndsWith("0,0,1004", run.Device.Received);
-        }
-    }
-
-    [Fact]
-    public void ColorMixerShowsTheLastReadingAgainstItsMaximumAndCloses()
-    {
-        using (var run = new Harness(1))
-        {
-            SoftSuiteConfig window = run.OpenWindow("0,0,0,13010");
-            Assert.Equal("Color Mixer", window.title.text);
-            Harness.StartTest(window, 1);
-            Assert.EndsWith("1002", run.Device.Received);
-            var test = Harness.Find<ColorMixerTest>();
-            Assert.Equal("Custom", test.testTypeLabel.text);
-            run.Say("0,80,120,13010");
-            run.Say("0,1,30,200");
-            run.Say("0,1,60,250");
-            Assert.Equal(new[] { "250 rpm", "60 / 120" }, new[] { test.rpmLabel.text, test.levelLabel.text });
-            Assert.Equal(0.5f, test.levelIndicator.fillAmount);
-            window.destroyIllusionatorExp();
-            run.Run(0.1f);
-            Assert.True(test == null);
-            Assert.EndsWith("1002", run.Device.Received);
+            Assert.EndsWith(lastWritten, run.Device.Received);
         }
     }
 }
