@@ -96,7 +96,7 @@ namespace UnityEngine
             MethodInfo m = b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
             if (m == null) return;
             try { m.Invoke(b, null); }
-            catch (TargetInvocationException e) { Report(e.InnerException); }
+            catch (Exception e) { Report(e.InnerException ?? e); }
         }
 
         /// <summary>An exception from a script is printed and the loop goes on, as in Unity.</summary>
@@ -117,7 +117,7 @@ namespace UnityEngine
                 if (!invokes.Remove(due) || due.owner.destroyed) continue;
                 MethodInfo m = due.owner.GetType().GetMethod(due.method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 try { m.Invoke(due.owner, null); }
-                catch (TargetInvocationException e) { Report(e.InnerException); }
+                catch (Exception e) { Report(e.InnerException ?? e); }
             }
             foreach (Coroutine co in coroutines.ToList())
                 if (coroutines.Contains(co) && frameCount >= co.wakeFrame && time >= co.wakeAt) Step(co);
