@@ -30,8 +30,6 @@ namespace UnityEngine
             public float at;
         }
 
-        public static IEnumerable<GameObject> Roots { get { return roots.ToList(); } }
-
         /// <summary>Empties the scene and the clock (a new run, or the next test).</summary>
         public static void Reset()
         {

@@ -184,10 +184,6 @@ namespace UnityEngine
             set { SetParentInternal(value); }
         }
 
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index) { return children[index]; }
-
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         internal void SetParentInternal(Transform newParent)

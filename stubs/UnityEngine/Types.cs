@@ -79,9 +79,7 @@ namespace UnityEngine
         public static int Range(int min, int max) { return generator.Next(min, max); }
     }
 
-    public class YieldInstruction { }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
 
