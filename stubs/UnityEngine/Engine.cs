@@ -73,15 +73,15 @@ namespace UnityEngine
                 foreach (GameObject g in ActiveTree(child.gameObject)) yield return g;
         }
 
-        static List<MonoBehaviour> ActiveBehaviours()
+        static List<MonoBehaviour> Behaviours(IEnumerable<GameObject> objects)
         {
-            return ActiveObjects().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+            return objects.SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
         }
 
         internal static void Awaken(GameObject go)
         {
             if (loading) return;
-            foreach (MonoBehaviour b in ActiveTree(go).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList())
+            foreach (MonoBehaviour b in Behaviours(ActiveTree(go)))
             {
                 if (b.awoken) continue;
                 b.awoken = true;
@@ -105,7 +105,7 @@ namespace UnityEngine
         {
             time += deltaTime;
             frameCount++;
-            List<MonoBehaviour> live = ActiveBehaviours();
+            List<MonoBehaviour> live = Behaviours(ActiveObjects());
             foreach (MonoBehaviour b in live)
                 if (!b.started && !b.destroyed) { b.started = true; Call(b, "Start"); }
             foreach (MonoBehaviour b in live)
@@ -164,7 +164,7 @@ namespace UnityEngine
         /// <summary>What Application.Quit leads to: OnApplicationQuit on every active script.</summary>
         public static void Quit()
         {
-            foreach (MonoBehaviour b in ActiveBehaviours()) Call(b, "OnApplicationQuit");
+            foreach (MonoBehaviour b in Behaviours(ActiveObjects())) Call(b, "OnApplicationQuit");
         }
     }
 }
