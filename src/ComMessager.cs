@@ -260,9 +260,8 @@ public class ComMessager : MonoBehaviour
                       }
 
                       
-                      // Field 4 equal to "100" marks a Light Discrimination result line, and it is
-                      // checked without the 14011 key check.
-                      if (resolve2[3].Trim().Equals("100"))
+                      // Field 4 equal to "100" marks a Light Discrimination result line.
+                      if (resolve2[3].Trim().Equals("100") && port.Llave.Equals("14011"))
                       {
                     LightDiscrimination.instance.setTime(resolve2[0]);
 

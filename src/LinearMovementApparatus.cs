@@ -460,7 +460,7 @@ public class LinearMovementApparatus : MonoBehaviour
         {
             if (ComManager.getActivePorts()[i].Llave.Equals("31202"))
             {
-                StartCoroutine(ComManager.getActivePorts()[i].SendSerialData(message, delayer));
+                ComManager.getActivePorts()[i].StartCoroutine(ComManager.getActivePorts()[i].SendSerialData(message, delayer));
                 break;
             }
         }

@@ -874,6 +874,7 @@ public class SoftSuiteConfig : MonoBehaviour
         if (illusionatorDestroyable != null) {
             Destroy(illusionatorDestroyable);
             illusionatorDestroyable = null;
+            blockPanelElements(true);
 
             for (int i = 0; i < ComManager.getActivePorts().Count; i++)
             {

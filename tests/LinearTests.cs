@@ -92,7 +92,10 @@ public class LinearTests
             Assert.Equal(goals[0] + "\r\nSpeed: 0.500 mm/ms\r\nCurrent Subject Location: 437", Harness.All<ElementPrefabLinear>().Last().getText());
             Harness.Find<LinearMovementApparatus>().stopButtonPressed();
             Assert.EndsWith("10040,1004", run.Device.Received);
-            run.Run(0.1f);
+            run.Run(0.4f);
+            Assert.EndsWith("10040,1004", run.Device.Received);
+            run.Run(0.2f);
+            Assert.EndsWith("0,10042004", run.Device.Received);
             Harness.Find<ResultsManager>().executeDownloadData();
             Assert.EndsWith("Index,Goal Distance (mm),User Distance (mm),Time (ms),Speed (mm/ms)\r\n \r\n1," + goals[0] + ",437,874,0.500\r\n------,------,Total T:,874,------\r\n",
                 File.ReadAllText(Main.DocumentsPath + Main.pathResultsSoftSuite2 + "/random.csv"));

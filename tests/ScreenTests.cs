@@ -142,13 +142,15 @@ public class ScreenTests
             var test = Harness.Find<IllusionatorTest>();
             Assert.Equal(typeName, test.testTypeLabel.text);
             run.Say("0,80,120," + identification.Substring(6));
-            run.Say("0,1,40,300");
+            Assert.False(window.help.interactable);
+            run.Say("0,1,20,100");
+            Assert.Equal("100 rpm", test.rpmLabel.text);
             run.Say("0,1,60,450");
             Assert.Equal(new[] { "450 rpm", level }, new[] { test.rpmLabel.text, test.levelLabel.text });
             Assert.Equal(fill, test.levelIndicator.fillAmount);
             window.destroyIllusionatorExp();
             run.Run(0.1f);
-            Assert.True(test == null);
+            Assert.True(test == null && window.help.interactable);
             Assert.EndsWith(lastWritten, run.Device.Received);
         }
     }
