@@ -77,10 +77,6 @@ public class Harness : IDisposable
 
     public static T Find<T>() { return All<T>().FirstOrDefault(); }
 
-    public static GameObject Named(string name) { return Engine.ActiveObjects().FirstOrDefault(g => g.name == name); }
-
-    public static Text TextOf(string name) { return Named(name).GetComponent<Text>(); }
-
     public static string PopUpText { get { return All<PopUp>().Last().popText.text; } }
 
     /// <summary>The port list's entry of the i-th instrument.</summary>
