@@ -636,9 +636,9 @@ public class CardSortingBox : MonoBehaviour
 						instace.showCorrectBoxAnswer(int.Parse(selectedBox), false);
 						
 						
-						// Box b is paired with box b-3. For example, if box 5 holds a number, box
-						// 2 must hold the card's colour, and the reverse when box 5 holds a
-						// colour.
+						// Box b is paired with box b-3, and boxes 1 to 3 with box b+3. For example,
+						// if box 5 holds a number, box 2 must hold the card's colour, and the
+						// reverse when box 5 holds a colour.
 						string shapeChecker= slotter[int.Parse(selectedBox) - 1].GetComponent<Text>().text.Trim();
 						int statedNumber = 1;
 						bool shapeCheck= int.TryParse(shapeChecker, out statedNumber);
@@ -646,7 +646,7 @@ public class CardSortingBox : MonoBehaviour
 						if (shapeCheck) 
 						{ 
 							
-						if (colorAns.Equals(slotter[int.Parse(selectedBox) - 4].GetComponent<Text>().text.Trim()))
+						if (colorAns.Equals(slotter[(int.Parse(selectedBox) + 2) % 6].GetComponent<Text>().text.Trim()))
 						{
 							if (cardNumb.Equals(int.Parse(slotter[int.Parse(selectedBox) - 1].GetComponent<Text>().text.Trim())
 								.ToString()))
@@ -663,7 +663,7 @@ public class CardSortingBox : MonoBehaviour
 						{
 							if (colorAns.Equals(slotter[int.Parse(selectedBox) - 1].GetComponent<Text>().text.Trim()))
 							{
-								if (cardNumb.Equals(int.Parse(slotter[int.Parse(selectedBox) - 4].GetComponent<Text>().text.Trim())
+								if (cardNumb.Equals(int.Parse(slotter[(int.Parse(selectedBox) + 2) % 6].GetComponent<Text>().text.Trim())
 									.ToString()))
 								{
 									correcto.GetComponent<Text>().text = "Correct";

@@ -4,6 +4,7 @@ using UnityEngine.UI;
 
 using System;
 using System.IO.Ports;
+using System.Globalization;
 public class ComMessager : MonoBehaviour
 {
     private string typeTest;
@@ -81,7 +82,7 @@ public class ComMessager : MonoBehaviour
             {
                 if (rData.Contains("14012"))
                 {
-                    Main.instance.setDepthFreq(Convert.ToDouble(resolve[0]));
+                    Main.instance.setDepthFreq(Convert.ToDouble(resolve[0], CultureInfo.InvariantCulture));
                     port.Llave = "14012";
                     port.setChooserName("Depth Perception");
                 }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -54,7 +55,7 @@ public class DepthPerception : MonoBehaviour
         trialLabel.text = trial[0];
         depthLabel.text = depth + " (" + minVal + " - " + maxVal + ")";
         timeLabel.text = time + " ms";
-        depthIndicator.fillAmount = (float.Parse(depth) - minVal) / (maxVal - minVal);
+        depthIndicator.fillAmount = (float.Parse(depth, CultureInfo.InvariantCulture) - minVal) / (maxVal - minVal);
     }
 
     //Envia al equipo los valores de profundidad y tiempo del experimento elegido

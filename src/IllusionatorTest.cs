@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -44,6 +45,6 @@ public class IllusionatorTest : MonoBehaviour
         string maxLevel = tipoTest == 0 ? ComMessager.ahmesMaxLevel : ComMessager.diskMaxLevel;
         rpmLabel.text = rpm.Trim() + " rpm";
         levelLabel.text = level.Trim() + " / " + maxLevel;
-        levelIndicator.fillAmount = float.Parse(level) / float.Parse(maxLevel);
+        levelIndicator.fillAmount = float.Parse(level, CultureInfo.InvariantCulture) / float.Parse(maxLevel, CultureInfo.InvariantCulture);
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using System.Globalization;
 
 /// <summary>
 /// Drives the linear movement panel; state is held in statics and reached through Instance, so only
@@ -237,8 +238,8 @@ public class LinearMovementApparatus : MonoBehaviour
     {
         if (queueElements.Count != 0)
         {
-            float distanceTemp = float.Parse(distance);
-            float timeTemp = float.Parse(time);
+            float distanceTemp = float.Parse(distance, CultureInfo.InvariantCulture);
+            float timeTemp = float.Parse(time, CultureInfo.InvariantCulture);
             // Speed is absolute distance over time, for example 437 mm in 874 ms gives 0.500
             // mm/ms; a time of zero gives infinity instead of throwing.
             float speedTemp = Math.Abs(distanceTemp) / timeTemp;
@@ -249,7 +250,7 @@ public class LinearMovementApparatus : MonoBehaviour
             // adding it.
             Instance.globalTime = Instance.globalTime + Convert.ToInt32(timeTemp); //Add para tiempo global
             Instance.globalResultasForHistory.Add(temp);
-            globalResultsElements.Add(queueElements[0]);
+            globalResultsElements.Add(thisItem);
             Destroy(queueElements[0]);
             queueElements.RemoveAt(0);
             Instance.emergentSpace.SetActive(true);
@@ -265,7 +266,7 @@ public class LinearMovementApparatus : MonoBehaviour
     #region Continuo
     public static void setx1_t1(string location, string time)
     {
-        x1 = float.Parse(location); t1 = float.Parse(time);
+        x1 = float.Parse(location, CultureInfo.InvariantCulture); t1 = float.Parse(time, CultureInfo.InvariantCulture);
     }
 
     /// <summary>
@@ -275,8 +276,8 @@ public class LinearMovementApparatus : MonoBehaviour
     public static void setx2_t2(string location, string time)
     {
         //Aqui se evaluara nuevamente, debido a que los valores de x2 y de t2 son los finales
-        x2 = float.Parse(location);
-        t2 = float.Parse(time);
+        x2 = float.Parse(location, CultureInfo.InvariantCulture);
+        t2 = float.Parse(time, CultureInfo.InvariantCulture);
         double speedtemp = 0;
         print(x2 + "-" + x1 + "/" + t2 + "-" + t1);
         float distanceStep = Math.Abs(x2 - x1);
@@ -359,8 +360,8 @@ public class LinearMovementApparatus : MonoBehaviour
         {
             Instance.currentLocation.text = (distance + " mm");
             Instance.time.text = (time + " ms");
-            float distanceFloat = float.Parse(distance);
-            float timeFloat = float.Parse(time);
+            float distanceFloat = float.Parse(distance, CultureInfo.InvariantCulture);
+            float timeFloat = float.Parse(time, CultureInfo.InvariantCulture);
             float speedElementFloat = Math.Abs(distanceFloat) / timeFloat;
             Instance.speedElement.text = speedElementFloat.ToString() + " mm/ms";
         }
@@ -382,9 +383,9 @@ public class LinearMovementApparatus : MonoBehaviour
             //Modo Back X
             if (modeContinuous == 2 && Instance.currentValueLocation > -50 && Instance.currentValueLocation < 50)
             {
-                // Invoke is called again on every reading inside the range, so several completion
-                // calls may queue up.
-                Instance.Invoke("completeCalibContinuous", 3.0f);
+                // One completion runs at a time, and only while the return-to-zero dialog is open,
+                // however many readings arrive inside the range.
+                if (!Instance.IsInvoking() && Instance.returnToZero.activeSelf) Instance.Invoke("completeCalibContinuous", 3.0f);
                 Instance.circleLoadContinuous.SetActive(true);
             }
             else

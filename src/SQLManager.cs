@@ -94,7 +94,7 @@ public class SQLManager : MonoBehaviour {
             using (IDbCommand checker = dbconnection.CreateCommand())
             {
                 //USUARIO_X_GRUPO
-                string checkerGXU = "CREATE TABLE IF NOT EXISTS usuariosxgrupo(id_uxg TEXT PRIMARY KEY, correo TEXT, id_grupo INTEGER, FOREIGN KEY(correo) REFERENCES usuario(correo), FOREIGN KEY(id_grupo) REFERENCES grupo(id_grupo))";
+                string checkerGXU = "CREATE TABLE IF NOT EXISTS usuariosxgrupo(id_uxg TEXT PRIMARY KEY, correo TEXT, id_grupo TEXT, FOREIGN KEY(correo) REFERENCES usuario(correo), FOREIGN KEY(id_grupo) REFERENCES grupo(id_grupo))";
                 checker.CommandText = checkerGXU;
                 try
                 {
@@ -353,6 +353,7 @@ public class SQLManager : MonoBehaviour {
                     dbcmd.CommandText = sqlQuery;
                     print(sqlQuery);
                     dbcmd.ExecuteScalar();
+                    result = true;
                 }
                 catch (SqliteException e)
                 {
@@ -381,6 +382,7 @@ public class SQLManager : MonoBehaviour {
                 {
                     print(dbcmd.CommandText = sqlQuery);
                     dbcmd.ExecuteScalar();
+                    result = true;
                 }
                 catch (SqliteException e)
                 {

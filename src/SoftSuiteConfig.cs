@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using System.Globalization;
 
 public class SoftSuiteConfig : MonoBehaviour
 {
@@ -125,7 +126,7 @@ public class SoftSuiteConfig : MonoBehaviour
         }
 
         //Añadiendo un elemento estático
-        staticObjects.Add(calibratingObj);
+        if (!staticObjects.Contains(calibratingObj)) staticObjects.Add(calibratingObj);
 
         GameObject emergencePopUp = Instantiate(popUp, GameObject.FindWithTag("Emergent").transform);
         emergencePopUp.GetComponent<PopUp>().newPopUp("Make sure your equipment is connected to the power suply and turned on", PopUp.INFORMATION);
@@ -532,7 +533,7 @@ public class SoftSuiteConfig : MonoBehaviour
                                 ComManager.getActivePorts()[i].SendSerialDataAsLine("1008");
                                 GameObject nuevaPrueba = Instantiate(depthPerceptionTest, GameObject.FindWithTag("TestParent").transform);
                                 nuevaPrueba.GetComponent<DepthPerception>().newDepthPerceptionTest(typeTest.value.ToString(),
-                                sesionToken, float.Parse(consultaCalibValues()[0][3]), float.Parse(consultaCalibValues()[0][2]));
+                                sesionToken, float.Parse(consultaCalibValues()[0][3], CultureInfo.InvariantCulture), float.Parse(consultaCalibValues()[0][2], CultureInfo.InvariantCulture));
                                 break;
                             }
                         }
@@ -546,7 +547,7 @@ public class SoftSuiteConfig : MonoBehaviour
                                 ComManager.getActivePorts()[i].SendSerialDataAsLine("1004");
                                 GameObject nuevaPrueba = Instantiate(depthPerceptionTest, GameObject.FindWithTag("TestParent").transform);
                                 nuevaPrueba.GetComponent<DepthPerception>().newDepthPerceptionTest(typeTest.value.ToString(),
-                                    sesionToken, float.Parse(consultaCalibValues()[0][3]), float.Parse(consultaCalibValues()[0][2]));
+                                    sesionToken, float.Parse(consultaCalibValues()[0][3], CultureInfo.InvariantCulture), float.Parse(consultaCalibValues()[0][2], CultureInfo.InvariantCulture));
                                 break;
                             }
                         }
@@ -560,7 +561,7 @@ public class SoftSuiteConfig : MonoBehaviour
                                 ComManager.getActivePorts()[i].SendSerialDataAsLine("1001");
                                 GameObject nuevaPrueba = Instantiate(depthPerceptionTest, GameObject.FindWithTag("TestParent").transform);
                                 nuevaPrueba.GetComponent<DepthPerception>().newDepthPerceptionTest(typeTest.value.ToString(),
-                                    sesionToken, float.Parse(consultaCalibValues()[0][3]), float.Parse(consultaCalibValues()[0][2]));
+                                    sesionToken, float.Parse(consultaCalibValues()[0][3], CultureInfo.InvariantCulture), float.Parse(consultaCalibValues()[0][2], CultureInfo.InvariantCulture));
                                 break;
                             }
                         }

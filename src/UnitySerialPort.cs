@@ -159,7 +159,7 @@ public class UnitySerialPort : MonoBehaviour
             {
                 myport = @"\\.\";
             }
-            OpenSerialPort(myport + ComPort, null);
+            OpenSerialPort(ComPort, null);
             print("hola");
         }     
     }
@@ -227,8 +227,9 @@ public class UnitySerialPort : MonoBehaviour
 
         try
         {
-            // Opens the serial port and giving attributes to the status bar
-
+            // Opens the serial port and giving attributes to the status bar; a port opened
+            // earlier by this component is closed first.
+            if (SerialPort != null) SerialPort.Close();
             SerialPort = new SerialPort(prepend + myPort, BaudRate);
             SerialPort.ReadTimeout = ReadTimeout;
             SerialPort.WriteTimeout = WriteTimeout;
@@ -328,7 +329,7 @@ public class UnitySerialPort : MonoBehaviour
     public void StartSerialCoroutine()
     {
         isRunning = true;
-        StartCoroutine(SerialCoroutineLoop());
+        StartCoroutine("SerialCoroutineLoop");
     }
 
     //*Method that retrieve the data from port into rawdata string variable

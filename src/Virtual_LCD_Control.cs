@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
+using System.Globalization;
 
 public class Virtual_LCD_Control : MonoBehaviour
 {
@@ -244,8 +245,8 @@ public class Virtual_LCD_Control : MonoBehaviour
             instance.time.text = timeString + " ms";
 
             //Conversion
-            float distanceFloat = float.Parse(distanceString);
-            float timeFloat = float.Parse(timeString);
+            float distanceFloat = float.Parse(distanceString, CultureInfo.InvariantCulture);
+            float timeFloat = float.Parse(timeString, CultureInfo.InvariantCulture);
             float speedFloat = Math.Abs(distanceFloat) / timeFloat;
             instance.speed.text = speedFloat.ToString() + " mm/ms";
 

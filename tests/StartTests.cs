@@ -1,5 +1,7 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -76,6 +78,16 @@ public class StartTests
             run.Until(() => run.Entry().specificTitle.text == "Card Sorting Box" && run.Entry().toggle.interactable);
             run.Until(() => run.Entry(1).specificTitle.text == "O'ClockIt-RT" && run.Entry(2).specificTitle.text == "Depth Perception");
             Assert.Equal(50, Main.instance.depthFreq);
+            // A fractional frequency reads the same on a machine whose decimal separator is a comma.
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                run.instruments[2].Send("2.5,1,2,14012");
+                run.Until(() => Main.instance.depthFreq != 50);
+                Assert.Equal(2.5, Main.instance.depthFreq);
+            }
+            finally { Thread.CurrentThread.CurrentCulture = culture; }
         }
     }
 

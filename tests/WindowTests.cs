@@ -162,11 +162,11 @@ public class WindowTests
     }
 
     [Fact]
-    public void CalibratingDisablesTheTestButtonUntilCalibrationDone()
+    public void CalibratingDisablesTheTestButtonUntilCalibrationDoneWithTwoWindowsOpen()
     {
-        using (var run = new Harness(1))
+        using (var run = new Harness(2))
         {
-            SoftSuiteConfig window = run.OpenWindow("0,0,0,20011");
+            SoftSuiteConfig window = run.OpenWindow("0,0,0,20011", "0,0,0,14011");
             Button designer = GameObject.FindWithTag("DesignerTestButton").GetComponent<Button>();
             run.Device.Send("Calibrating");
             run.Until(() => !designer.interactable);

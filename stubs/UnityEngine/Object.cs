@@ -5,6 +5,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -200,6 +201,8 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
+        /// <summary>The method name when started by name; only such a coroutine stops by name.</summary>
+        internal string name;
         internal float wakeAt;
         internal int wakeFrame;
     }
@@ -218,9 +221,16 @@ namespace UnityEngine
             return co;
         }
 
+        public Coroutine StartCoroutine(string methodName)
+        {
+            Coroutine co = StartCoroutine((IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null));
+            co.name = methodName;
+            return co;
+        }
+
         public void StopCoroutine(string methodName)
         {
-            Engine.coroutines.RemoveAll(c => c.owner == this && c.routine.GetType().Name.StartsWith("<" + methodName + ">"));
+            Engine.coroutines.RemoveAll(c => c.owner == this && c.name == methodName);
         }
 
         public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => ReferenceEquals(c.owner, this)); }
@@ -229,6 +239,8 @@ namespace UnityEngine
         {
             Engine.invokes.Add(new Engine.PendingInvoke { owner = this, method = methodName, at = Engine.time + time });
         }
+
+        public bool IsInvoking() { return Engine.invokes.Any(i => ReferenceEquals(i.owner, this)); }
 
         public void CancelInvoke() { Engine.invokes.RemoveAll(i => ReferenceEquals(i.owner, this)); }
 
