@@ -16,17 +16,15 @@ public class ACom : MonoBehaviour
 
     public void newACom(string titulo)
     {
-        unitySerialPort = new UnitySerialPort();
         unitySerialPort = UnitySerialPort.Instance;
 
-        GameObject serialP = Instantiate(serialPrefab);
-        ownerSerialP = serialP;
+        ownerSerialP = Instantiate(serialPrefab);
         this.titulo.text = titulo;
         // state is set true so that changeState flips it to false. The new port starts unchecked
         // and is not added to ComManager.
         state = true;
         changeState();
-        serialP.GetComponent<UnitySerialPort>().OpenSerialPort(titulo,gameObject);
+        ownerSerialP.GetComponent<UnitySerialPort>().OpenSerialPort(titulo,gameObject);
         // If setName is not called within 10 seconds, the device is labelled Unknown Device and
         // its toggle stays disabled.
         Invoke("temporizerForUnknownDevices", 10);

@@ -116,7 +116,7 @@ public class ComManager : MonoBehaviour {
             // Needs a scene object tagged "MenuParenter"; if none exists, the exception is caught
             // below and only its stack trace is printed.
             GameObject softSuite = Instantiate(softwareSuite, GameObject.FindWithTag("MenuParenter").transform);
-            softSuite.GetComponent<SoftSuiteConfig>().newSoftSuiteMainMenu(xResolution, yResolution, 0.5f, getActivePorts()[port].Llave + "");
+            softSuite.GetComponent<SoftSuiteConfig>().newSoftSuiteMainMenu(xResolution, yResolution, 0.5f, getActivePorts()[port].Llave);
         }
         catch (Exception e)
         {
@@ -138,7 +138,7 @@ public class ComManager : MonoBehaviour {
                 GameObject serialOClockWindow = Instantiate(oclock, GameObject.FindWithTag("MenuParenter").transform);
                 // The O'Clock window always uses the fixed size 301 by 517, whatever the screen
                 // resolution.
-                serialOClockWindow.GetComponent<OClockConfig>().newOClockMainMenu(301, 517, 0.5f, getActivePorts()[port].Llave+"");
+                serialOClockWindow.GetComponent<OClockConfig>().newOClockMainMenu(301, 517, 0.5f, getActivePorts()[port].Llave);
 
         }
         catch (Exception e)
@@ -222,7 +222,7 @@ public class ComManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// This overload is never called in the shown code; it adds a port once for every earlier entry
+    /// This overload is never called; it adds a port once for every earlier entry
     /// that differs from it.
     /// </summary>
     private void populateCom(List<String> antecedentes)

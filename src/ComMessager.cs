@@ -10,7 +10,6 @@ public class ComMessager : MonoBehaviour
     private string typeTest;
     private SQLManager sqlManager = new SQLManager();
     public static string ahmesMaxLevel, diskMaxLevel;
-    GameObject temp;
 
     /// <summary>
     /// Handles one text line from a device. The first handshake lines set port.Llave, and the later
@@ -125,13 +124,10 @@ public class ComMessager : MonoBehaviour
 
         if (rData.Equals("bo"))
         {
-            // The new instances are not used, because the calibration triggers are static.
-            OClockConfig serialOclock = new OClockConfig();
             OClockConfig.triggerStimuliCalibBlack();
         }
         if (rData.Equals("do"))
         {
-            OClockConfig serial = new OClockConfig();
             OClockConfig.triggerStimuliCalibWhite();
         }
         if (rData.Equals("co"))
@@ -146,7 +142,7 @@ public class ComMessager : MonoBehaviour
         if (rData.Equals("Calibrating") || rData.Equals("Sensor's calibration"))
         {
             GameObject test = GameObject.FindWithTag("DesignerTestButton");
-            test.GetComponent<Button>().interactable = false; ;
+            test.GetComponent<Button>().interactable = false;
             SoftSuiteConfig.calibratingPop();
             //Solo recalibración
             if (rData.Equals("Sensor's calibration"))
@@ -160,7 +156,7 @@ public class ComMessager : MonoBehaviour
         if (rData.Equals("Calibration Done") || rData.Equals("0,0,0,1"))
         {
             GameObject test = GameObject.FindWithTag("DesignerTestButton");
-            test.GetComponent<Button>().interactable = true; ;
+            test.GetComponent<Button>().interactable = true;
             SoftSuiteConfig.endCalibrationProcess();
             // Values are stored only when at least 200 calibration samples were collected; with
             // fewer, nothing is written.
@@ -256,8 +252,7 @@ public class ComMessager : MonoBehaviour
                     // Field 1 runs from 0 to 255 and is shown as a percentage, for example 128 *
                     // 100 / 255 = 50 by integer division.
                     int porcentaje = int.Parse(resolve2[0]);
-                    int x = porcentaje * 100 / 255;
-                    CalibratingPopUpHandler.instance.setTextPercentHandler(""+x+"%");
+                    CalibratingPopUpHandler.instance.setTextPercentHandler(porcentaje * 100 / 255 + "%");
                       }
 
                       
@@ -373,7 +368,7 @@ public class ComMessager : MonoBehaviour
                 // to zero.
                 if (resolve2[0].Equals("1002") && resolve2[2].Equals("0") && LinearMovementApparatus.modeContinuous == 1)
                 {
-                    LinearMovementApparatus.newItemListRecord("" + (LinearMovementApparatus.indexContinuous = LinearMovementApparatus.indexContinuous + 1), "Goal: " + resolve2[1].Trim());
+                    LinearMovementApparatus.newItemListRecord("" + ++LinearMovementApparatus.indexContinuous, "Goal: " + resolve2[1].Trim());
 
 
                 }

@@ -86,7 +86,7 @@ public class SoftSuiteConfig : MonoBehaviour
         this.identifier = identifier;
         // The SQL module clone is parented to the canvas but never stored. Later queries call the
         // sqlModule field directly.
-        GameObject currentSQLModule = Instantiate(sqlModule,GameObject.FindWithTag("MainCanvas").transform);
+        Instantiate(sqlModule,GameObject.FindWithTag("MainCanvas").transform);
 
         // Only these identifiers configure test types. "H" sets the title only, and any other
         // value leaves the title and typeTest unchanged.
@@ -154,11 +154,10 @@ public class SoftSuiteConfig : MonoBehaviour
             && lastNameUser.text != string.Empty)
         {
 
-            List<List<string>> currentRecord = new List<List<string>>();
             // Single quotes are doubled before the email goes into the literal, so an email with
             // an apostrophe still forms a valid SQL string. The duplicate check is exact text, so
             // case or spacing differences count as new subjects.
-            currentRecord = sqlModule.GetComponent<SQLManager>().selectFromWhere("usuario", "correo","= '"
+            List<List<string>> currentRecord = sqlModule.GetComponent<SQLManager>().selectFromWhere("usuario", "correo","= '"
                                                                                                         , correoUser.text.Replace("'", "''"), "'");
 
             if (currentRecord.Count == 0)
@@ -193,9 +192,8 @@ public class SoftSuiteConfig : MonoBehaviour
         if (groupIdentifier.text != string.Empty && groupName.text != string.Empty)
         {
 
-            List<List<string>> currentRecord = new List<List<string>>();
             // The group identifier is the duplicate key. The name is not checked for duplicates.
-            currentRecord = sqlModule.GetComponent<SQLManager>().selectFromWhere("grupo", "id_grupo", "= '", groupIdentifier.text.Replace("'", "''"), "'");
+            List<List<string>> currentRecord = sqlModule.GetComponent<SQLManager>().selectFromWhere("grupo", "id_grupo", "= '", groupIdentifier.text.Replace("'", "''"), "'");
 
             if (currentRecord.Count == 0)
             {
@@ -237,8 +235,7 @@ public class SoftSuiteConfig : MonoBehaviour
         // Removes the previous rows before listing, so switching tabs never piles up entries.
         clearListEditables();
 
-        List<List<string>> currentRecord = new List<List<string>>();
-        currentRecord = sqlModule.GetComponent<SQLManager>().selectFrom("usuario");
+        List<List<string>> currentRecord = sqlModule.GetComponent<SQLManager>().selectFrom("usuario");
 
         for (int i = 0; i < currentRecord.Count; i++)
         {
@@ -265,8 +262,7 @@ public class SoftSuiteConfig : MonoBehaviour
 
         clearListEditables();
 
-        List<List<string>> currentRecord = new List<List<string>>();
-        currentRecord = sqlModule.GetComponent<SQLManager>().selectFrom("grupo");
+        List<List<string>> currentRecord = sqlModule.GetComponent<SQLManager>().selectFrom("grupo");
 
         for (int i = 0; i < currentRecord.Count; i++)
         {
@@ -301,15 +297,12 @@ public class SoftSuiteConfig : MonoBehaviour
         // partly filled or empty.
         try
         {
-            List<List<string>> currentRecord = new List<List<string>>();
-
-            currentRecord = sqlModule.GetComponent<SQLManager>().selectFrom("usuario");
+            List<List<string>> currentRecord = sqlModule.GetComponent<SQLManager>().selectFrom("usuario");
 
             for (int i = 0; i < currentRecord.Count; i++)
             {
                 currentRecordsUsers.Add(currentRecord[i][1] + " " + currentRecord[i][2]);
             }
-            currentRecord.Clear();
             currentRecord = sqlModule.GetComponent<SQLManager>().selectFrom("grupo");
 
             for (int i = 0; i < currentRecord.Count; i++)
@@ -700,8 +693,7 @@ public class SoftSuiteConfig : MonoBehaviour
                 // is missing.
                 flag_blockPrincipalElements = false;
                 sesionToken.Equipment = "Light Discrimination";
-                List<List<string>> currentRecord = new List<List<string>>();
-                currentRecord = sqlModule.GetComponent<SQLManager>().selectFrom("setuplight");
+                List<List<string>> currentRecord = sqlModule.GetComponent<SQLManager>().selectFrom("setuplight");
                 if (currentRecord.Count != 0)
                 {
                     if (typeTest.value == 0)
@@ -777,8 +769,7 @@ public class SoftSuiteConfig : MonoBehaviour
     /** Configuraciones de calibración **/
 
     private List<List<string>> consultaCalibValues() {
-        List<List<string>> currentList = sqlModule.GetComponent<SQLManager>().selectFrom("setupdepth");
-        return currentList;
+        return sqlModule.GetComponent<SQLManager>().selectFrom("setupdepth");
     }
 
     /** FIN Configuraciones de calibración **/

@@ -154,11 +154,6 @@ public class UnitySerialPort : MonoBehaviour
     {
         if (OpenPortOnStart)
         {
-            string myport = string.Empty;
-            if (ComPort.Length > 4)
-            {
-                myport = @"\\.\";
-            }
             OpenSerialPort(ComPort, null);
             print("hola");
         }     
@@ -273,7 +268,7 @@ public class UnitySerialPort : MonoBehaviour
                     }
                     catch (Exception x)
                     {
-                        print("Error N: " + x.Message.ToString());
+                        print("Error N: " + x.Message);
                     }
 
                     StartSerialCoroutine();
@@ -287,7 +282,7 @@ public class UnitySerialPort : MonoBehaviour
         {
             // Any failure, including a busy or missing port, is only printed, and the caller is
             // not told.
-            print("Puerto ocupado o desconectado. : " + e.Message.ToString());
+            print("Puerto ocupado o desconectado. : " + e.Message);
         }
     }
 
@@ -305,7 +300,7 @@ public class UnitySerialPort : MonoBehaviour
         {
             if(SerialPort != null && SerialPort.IsOpen)
             {
-                print("Problemas cerrando el puerto: "+e.Message.ToString());
+                print("Problemas cerrando el puerto: "+e.Message);
             }
         }
         print("Puerto cerrado, Error = 0!");
@@ -354,7 +349,7 @@ public class UnitySerialPort : MonoBehaviour
         }
         catch (Exception x)
         {
-            print("Error 2A: " + x.Message.ToString());
+            print("Error 2A: " + x.Message);
         }
         
         if (SerialPort != null)
@@ -380,7 +375,7 @@ public class UnitySerialPort : MonoBehaviour
         }
         catch (Exception e)
         {
-            Debug.Log("Error iniciando threading : " + e.Message.ToString());
+            Debug.Log("Error iniciando threading : " + e.Message);
         }
 
         
