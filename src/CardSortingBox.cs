@@ -21,7 +21,7 @@ public class CardSortingBox : MonoBehaviour
 	private static List<string> renderHeader = new List<string>();
 	private static List<string[]> renderScore = new List<string[]>();
 	private static List<GameObject> slotter=new List<GameObject>();
-	private static List<string> slotter2=new List<string>();
+	private static List<string> slotterCopy=new List<string>();
 	
 	public static CardSortingBox instace;
 	
@@ -93,7 +93,7 @@ public class CardSortingBox : MonoBehaviour
 		instace.discardButton.interactable=false;
 		time = pTime;	
 		
-		GameObject objeto = GameObject.FindWithTag("timeLabel");
+		GameObject timeLabel = GameObject.FindWithTag("timeLabel");
 		
 		if (pTime.Equals("0"))
 		{
@@ -102,7 +102,7 @@ public class CardSortingBox : MonoBehaviour
 
 		try
 		{
-			objeto.GetComponent<Text>().text = pTime;
+			timeLabel.GetComponent<Text>().text = pTime;
 		}
 		catch (Exception ie)
 		{
@@ -121,7 +121,7 @@ public class CardSortingBox : MonoBehaviour
 	
 	
 	/// <summary>
-	/// lastIndex is set before the audit. The slot texts are then snapshotted into slotter2, and
+	/// lastIndex is set before the audit. The slot texts are then snapshotted into slotterCopy, and
 	/// type 2 checks the next answer against that snapshot.
 	/// </summary>
 	public static void setSelectedBox(string pSelectedBox)
@@ -136,18 +136,18 @@ public class CardSortingBox : MonoBehaviour
 			}
 
 			
-			GameObject objeto1 = GameObject.FindWithTag("CardNumber");
-			objeto1.GetComponent<Text>().color=Color.black;
-			objeto1.GetComponent<Text>().text = "-";
+			GameObject cardNumber = GameObject.FindWithTag("CardNumber");
+			cardNumber.GetComponent<Text>().color=Color.black;
+			cardNumber.GetComponent<Text>().text = "-";
 			lastIndex = index;
 			auditarRespuestas();
-			string[] temporal= new string[slotter.Count];
+			string[] slotTexts= new string[slotter.Count];
 			for (int i = 0; i < slotter.Count; i++)
 			{
-				temporal[i] = slotter[i].GetComponent<Text>().text;
+				slotTexts[i] = slotter[i].GetComponent<Text>().text;
 			}
 			
-			setCustomCellsCopy(temporal);
+			setCustomCellsCopy(slotTexts);
 		}catch (Exception ex){}
 	}
 
@@ -177,25 +177,25 @@ public class CardSortingBox : MonoBehaviour
 				break;
 		}
 
-		GameObject objeto = GameObject.FindWithTag("CardNumber");
+		GameObject cardNumber = GameObject.FindWithTag("CardNumber");
 		
-		objeto.GetComponent<Text>().color = colour;
+		cardNumber.GetComponent<Text>().color = colour;
 
-		objeto.GetComponent<Text>().text = number;
+		cardNumber.GetComponent<Text>().text = number;
 		cardNumb = number;
 		
-		GameObject objeto2 = GameObject.FindWithTag("trialer");
+		GameObject trialer = GameObject.FindWithTag("trialer");
 		// Increments once per card, so the first card is trial 1.
 		index++;
-		objeto2.GetComponent<Text>().text=index.ToString();
+		trialer.GetComponent<Text>().text=index.ToString();
 
-		GameObject objeto3 = GameObject.FindWithTag("timeLabel");
-		GameObject objeto4 = GameObject.FindWithTag("correctAnsCard");
+		GameObject timeLabel = GameObject.FindWithTag("timeLabel");
+		GameObject correctAnsCard = GameObject.FindWithTag("correctAnsCard");
 		
 		try
 		{
-			objeto3.GetComponent<Text>().text = "-";
-			objeto4.GetComponent<Text>().text = "-";
+			timeLabel.GetComponent<Text>().text = "-";
+			correctAnsCard.GetComponent<Text>().text = "-";
 		}
 		catch (Exception e)
 		{
@@ -302,7 +302,7 @@ public class CardSortingBox : MonoBehaviour
 	{
 		try
 		{
-			slotter2.Clear();
+			slotterCopy.Clear();
 			GameObject s1 = GameObject.FindWithTag("slot1");
 			GameObject s2 = GameObject.FindWithTag("slot2");
 			GameObject s3 = GameObject.FindWithTag("slot3");
@@ -313,15 +313,15 @@ public class CardSortingBox : MonoBehaviour
 			GameObject s8 = GameObject.FindWithTag("slot8");
 			GameObject s9 = GameObject.FindWithTag("slot9");
 
-			slotter2.Add(s1.GetComponent<Text>().text);
-			slotter2.Add(s2.GetComponent<Text>().text);
-			slotter2.Add(s3.GetComponent<Text>().text);
-			slotter2.Add(s4.GetComponent<Text>().text);
-			slotter2.Add(s5.GetComponent<Text>().text);
-			slotter2.Add(s6.GetComponent<Text>().text);
-			slotter2.Add(s7.GetComponent<Text>().text);
-			slotter2.Add(s8.GetComponent<Text>().text);
-			slotter2.Add(s9.GetComponent<Text>().text);
+			slotterCopy.Add(s1.GetComponent<Text>().text);
+			slotterCopy.Add(s2.GetComponent<Text>().text);
+			slotterCopy.Add(s3.GetComponent<Text>().text);
+			slotterCopy.Add(s4.GetComponent<Text>().text);
+			slotterCopy.Add(s5.GetComponent<Text>().text);
+			slotterCopy.Add(s6.GetComponent<Text>().text);
+			slotterCopy.Add(s7.GetComponent<Text>().text);
+			slotterCopy.Add(s8.GetComponent<Text>().text);
+			slotterCopy.Add(s9.GetComponent<Text>().text);
 		}
 		catch (Exception e)
 		{
@@ -363,7 +363,7 @@ public class CardSortingBox : MonoBehaviour
 				}
 				else
 				{
-					slotter[i].GetComponent<Text>().text = string.Empty + customCells[i].Trim();
+					slotter[i].GetComponent<Text>().text = customCells[i].Trim();
 				}
 			}
 
@@ -509,17 +509,17 @@ public class CardSortingBox : MonoBehaviour
 		for (int i = 0; i < scores.Count; i++)
 		{
 			
-			string[] temporal= new string[6];
-			temporal[0] = scores[i].Indice.ToString();
-			temporal[1]=scores[i].NumeroTarjeta;
-			temporal[2]=scores[i].ColorTarjeta;
-			temporal[3]=scores[i].TiempoPuesta;
-			temporal[4]=scores[i].RanuraPuesta;
-			temporal[5]=scores[i].Respuesta;
+			string[] row= new string[6];
+			row[0] = scores[i].Indice.ToString();
+			row[1]=scores[i].NumeroTarjeta;
+			row[2]=scores[i].ColorTarjeta;
+			row[3]=scores[i].TiempoPuesta;
+			row[4]=scores[i].RanuraPuesta;
+			row[5]=scores[i].Respuesta;
 
-			renderScore.Add(temporal);
+			renderScore.Add(row);
 			// Every recorded time must parse as an integer. Discarded trials contribute their "0".
-			totalTime = totalTime + int.Parse(temporal[3]);
+			totalTime = totalTime + int.Parse(row[3]);
 		}
 		string[] blank = new string[6];
 		blank[0] = "----";
@@ -602,8 +602,8 @@ public class CardSortingBox : MonoBehaviour
 						correcto.GetComponent<Text>().text = "Wrong";
 						instace.showCorrectBoxAnswer(int.Parse(selectedBox), false);
 
-						// Checks against the slotter2 snapshot, not the live slots.
-						if (cardNumb.Equals(int.Parse(slotter2[int.Parse(selectedBox) - 1])
+						// Checks against the slotterCopy snapshot, not the live slots.
+						if (cardNumb.Equals(int.Parse(slotterCopy[int.Parse(selectedBox) - 1])
 							.ToString()))
 						{
 							correcto.GetComponent<Text>().text = "Correct";
@@ -687,29 +687,29 @@ public class CardSortingBox : MonoBehaviour
 				instace.discarded = false;
 			}
 
-			CardSortingBoxScores temporal = new CardSortingBoxScores();
-			temporal.Indice = index;
-			temporal.NumeroTarjeta = cardNumb;
-			temporal.ColorTarjeta = colorAns;
+			CardSortingBoxScores score = new CardSortingBoxScores();
+			score.Indice = index;
+			score.NumeroTarjeta = cardNumb;
+			score.ColorTarjeta = colorAns;
 			GameObject tiempoTranscurrido = GameObject.FindWithTag("timeLabel");
-			temporal.TiempoPuesta = tiempoTranscurrido.GetComponent<Text>().text;
+			score.TiempoPuesta = tiempoTranscurrido.GetComponent<Text>().text;
 			// Normalises the box, so "03" is stored as "3".
-			temporal.RanuraPuesta = int.Parse(selectedBox).ToString();
-			temporal.Respuesta = "False";
+			score.RanuraPuesta = int.Parse(selectedBox).ToString();
+			score.Respuesta = "False";
 
 			if (correcto.GetComponent<Text>().text.Equals("Discard"))
 			{
 				// Discards store "Null". GlobalResults leaves such rows uncoloured.
-				temporal.RanuraPuesta = "Discard";
-				temporal.Respuesta = "Null";
+				score.RanuraPuesta = "Discard";
+				score.Respuesta = "Null";
 			}
 
 			if (correcto.GetComponent<Text>().text.Equals("Correct"))
 			{
-				temporal.Respuesta = "True";
+				score.Respuesta = "True";
 			}
 
-			scores.Add(temporal);
+			scores.Add(score);
 		}
 		catch (Exception exe)
 		{
