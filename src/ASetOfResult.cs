@@ -22,7 +22,7 @@ public class ASetOfResult : MonoBehaviour
             }
             else if (result[result.Length - 1].Equals("True"))
             {
-                GetComponent<Image>().color = new Color32(85, 197, 81, 255);
+                GetComponent<Image>().color = PanelResult.greenResult;
             }
             else
             {

@@ -138,8 +138,7 @@ public class LinearMovementApparatus : MonoBehaviour
     /// </summary>
     public static void printReturnToZero(string location)
     {
-        int l = int.Parse(location);
-        Instance.calibratingToZero(l.ToString());
+        Instance.calibratingToZero(int.Parse(location).ToString());
     }
 
     private void calibratingToZero(string text)
@@ -183,7 +182,7 @@ public class LinearMovementApparatus : MonoBehaviour
             portSender("1004");
 
             //Crear objeto y llenar
-            GameObject temp = Instantiate(globalResults, GameObject.FindWithTag("TestParent").transform);
+            GameObject results = Instantiate(globalResults, GameObject.FindWithTag("TestParent").transform);
             List<string[]> tempHistory = new List<string[]>();
             headers = new List<string>();
             headers.Add("Goal Distance (mm)");
@@ -193,9 +192,9 @@ public class LinearMovementApparatus : MonoBehaviour
             headers.Add("Speed (mm/ms)");
             // The total-time row is added last, so it ends up as the final row of the results
             // table and of the CSV.
-            string[] resultTemps1 = { "------", "------", "Total T:", globalTime.ToString(), "------" };
-            globalResultasForHistory.Add(resultTemps1);
-            StartCoroutine(temp.GetComponent<ResultsManager>().newExperimentResult(globalResultasForHistory, headers, tempHistory.Count, token));
+            string[] totalRow = { "------", "------", "Total T:", globalTime.ToString(), "------" };
+            globalResultasForHistory.Add(totalRow);
+            StartCoroutine(results.GetComponent<ResultsManager>().newExperimentResult(globalResultasForHistory, headers, tempHistory.Count, token));
 
             Destroy(gameObject);
         }
@@ -206,7 +205,7 @@ public class LinearMovementApparatus : MonoBehaviour
             quitTheTest();
 
             //Crear objeto y llenar
-            GameObject temp = Instantiate(globalResults, GameObject.FindWithTag("TestParent").transform);
+            GameObject results = Instantiate(globalResults, GameObject.FindWithTag("TestParent").transform);
             List<string[]> tempHistory = new List<string[]>();
             headers = new List<string>();
             headers.Add("Index");
@@ -214,9 +213,9 @@ public class LinearMovementApparatus : MonoBehaviour
             headers.Add("User Distance (mm)");
             headers.Add("Time (ms)");
             headers.Add("Speed (mm/ms)");
-            string[] resultTemps1 = { "------", "------", "Total T:", globalTime.ToString(), "------" };
-            globalResultasForHistory.Add(resultTemps1);
-            StartCoroutine(temp.GetComponent<ResultsManager>().newExperimentResult(globalResultasForHistory, headers, tempHistory.Count, token));
+            string[] totalRow = { "------", "------", "Total T:", globalTime.ToString(), "------" };
+            globalResultasForHistory.Add(totalRow);
+            StartCoroutine(results.GetComponent<ResultsManager>().newExperimentResult(globalResultasForHistory, headers, tempHistory.Count, token));
 
             Destroy(gameObject);
 
@@ -245,11 +244,11 @@ public class LinearMovementApparatus : MonoBehaviour
             float speedTemp = Math.Abs(distanceTemp) / timeTemp;
             GameObject thisItem = Instantiate(Instance.itemListRecord, Instance.itemListResults.transform);
             thisItem.GetComponent<ElementPrefabLinear>().newElementPrefabLinear(("" + ++indexPrivate), queueElements[0].GetComponent<ElementPrefabLinear>().getText() + "\r\nSpeed: " + Math.Abs(speedTemp).ToString("f3") + " mm/ms" + "\r\nCurrent Subject Location: " + Math.Abs(distanceTemp));
-            string[] temp = { indexPrivate.ToString(), queueElements[indexContinuous].GetComponent<ElementPrefabLinear>().getText(), Math.Abs(distanceTemp).ToString(), timeTemp.ToString(), Math.Abs(speedTemp).ToString("f3") };
+            string[] resultRow = { indexPrivate.ToString(), queueElements[indexContinuous].GetComponent<ElementPrefabLinear>().getText(), Math.Abs(distanceTemp).ToString(), timeTemp.ToString(), Math.Abs(speedTemp).ToString("f3") };
             // The total is kept in integer milliseconds, so Convert rounds each trial time before
             // adding it.
             Instance.globalTime = Instance.globalTime + Convert.ToInt32(timeTemp); //Add para tiempo global
-            Instance.globalResultasForHistory.Add(temp);
+            Instance.globalResultasForHistory.Add(resultRow);
             globalResultsElements.Add(thisItem);
             Destroy(queueElements[0]);
             queueElements.RemoveAt(0);
@@ -257,7 +256,6 @@ public class LinearMovementApparatus : MonoBehaviour
             Instance.blocker.SetActive(true);
             Instance.goToCornerCont.SetActive(true);
         }
-        else { }
     }
 
 
@@ -291,9 +289,9 @@ public class LinearMovementApparatus : MonoBehaviour
             GameObject thisItem = Instantiate(Instance.itemListRecord, Instance.itemListResults.transform);
             thisItem.GetComponent<ElementPrefabLinear>().newElementPrefabLinear(("" + ++indexPrivate), queueElements[indexContinuous].GetComponent<ElementPrefabLinear>().getText()
                 + "\r\nSpeed: " + Math.Abs(speedtemp).ToString("f3") + " mm/ms" + "\r\nCurrent Subject Location: " + x2);
-            string[] temp = { queueElements[indexContinuous].GetComponent<ElementPrefabLinear>().getText(), x2.ToString(), distanceStep.ToString(), timeStep.ToString(), Math.Abs(speedtemp).ToString("f3") };
+            string[] resultRow = { queueElements[indexContinuous].GetComponent<ElementPrefabLinear>().getText(), x2.ToString(), distanceStep.ToString(), timeStep.ToString(), Math.Abs(speedtemp).ToString("f3") };
             Instance.globalTime = Instance.globalTime + Convert.ToInt32(timeStep); //Add para tiempo global
-            Instance.globalResultasForHistory.Add(temp);
+            Instance.globalResultasForHistory.Add(resultRow);
             globalResultsElements.Add(thisItem);
             Destroy(queueElements[indexContinuous]);
             queueElements.RemoveAt(0);
@@ -319,7 +317,7 @@ public class LinearMovementApparatus : MonoBehaviour
     /// </summary>
     public static void prepareRandom()
     {
-        int temp = 0;
+        int itemNumber = 0;
         bool randomMano = UnityEngine.Random.value > 0.5f;
         if (randomMano)
         {
@@ -328,10 +326,10 @@ public class LinearMovementApparatus : MonoBehaviour
         //Elementos hay que mezclar y añadir (A ciegas)
         while (Instance.listRandomTest.Count > 0)
         {
-            int temp1 = Instance.randomizeNoRepeat();
-            temp++;
-            newItemListRecord((string.Empty + temp + "."), "Goal: " + Instance.listRandomTest[temp1] + " | " + Instance.handDomination + " HAND");
-            Instance.listRandomTest.RemoveAt(temp1);
+            int randomIndex = Instance.randomizeNoRepeat();
+            itemNumber++;
+            newItemListRecord(itemNumber + ".", "Goal: " + Instance.listRandomTest[randomIndex] + " | " + Instance.handDomination + " HAND");
+            Instance.listRandomTest.RemoveAt(randomIndex);
         }
     }
     #endregion
@@ -340,9 +338,7 @@ public class LinearMovementApparatus : MonoBehaviour
 
     public static void newItemListRecord(string code, string text)
     {
-        GameObject temp = Instance.itemListRecord;
-        GameObject temp2 = GameObject.FindWithTag("ItemRecorder");
-        Instance.newItemListLinear(temp, temp2, code, text);
+        Instance.newItemListLinear(Instance.itemListRecord, GameObject.FindWithTag("ItemRecorder"), code, text);
     }
 
     private void newItemListLinear(GameObject itemList, GameObject itemLister, string code, string text)
@@ -373,12 +369,12 @@ public class LinearMovementApparatus : MonoBehaviour
     {
         try
         {
-            GameObject temp = GameObject.FindWithTag("LinearLedIndicator1");
-            GameObject temp2 = GameObject.FindWithTag("LinearLedIndicator2");
+            GameObject ledIndicator1 = GameObject.FindWithTag("LinearLedIndicator1");
+            GameObject ledIndicator2 = GameObject.FindWithTag("LinearLedIndicator2");
 
             //On
-            temp.GetComponent<Image>().color = new Color32(0, 165, 199, 255);
-            temp2.GetComponent<Image>().color = new Color32(0, 165, 199, 255);
+            ledIndicator1.GetComponent<Image>().color = Instance.onLed;
+            ledIndicator2.GetComponent<Image>().color = Instance.onLed;
 
             //Modo Back X
             if (modeContinuous == 2 && Instance.currentValueLocation > -50 && Instance.currentValueLocation < 50)
@@ -404,11 +400,11 @@ public class LinearMovementApparatus : MonoBehaviour
     {
         try
         {
-            GameObject temp = GameObject.FindWithTag("LinearLedIndicator1");
-            GameObject temp2 = GameObject.FindWithTag("LinearLedIndicator2");
+            GameObject ledIndicator1 = GameObject.FindWithTag("LinearLedIndicator1");
+            GameObject ledIndicator2 = GameObject.FindWithTag("LinearLedIndicator2");
 
-            temp.GetComponent<Image>().color = new Color32(175, 175, 175, 255);
-            temp2.GetComponent<Image>().color = new Color32(175, 175, 175, 255);
+            ledIndicator1.GetComponent<Image>().color = Instance.offLed;
+            ledIndicator2.GetComponent<Image>().color = Instance.offLed;
         }
         catch (Exception) { }
     }
@@ -437,8 +433,7 @@ public class LinearMovementApparatus : MonoBehaviour
     //Setear Location
     public static void setNewCurrentLocation(string value)
     {
-        GameObject temp = GameObject.FindWithTag("CurrentLocationLinear");
-        temp.GetComponent<Text>().text = value;
+        GameObject.FindWithTag("CurrentLocationLinear").GetComponent<Text>().text = value;
     }
 
 
@@ -470,7 +465,6 @@ public class LinearMovementApparatus : MonoBehaviour
     //CTS Test
     private int randomizeNoRepeat()
     {
-        int temp = UnityEngine.Random.Range(0, listRandomTest.Count);
-        return temp;
+        return UnityEngine.Random.Range(0, listRandomTest.Count);
     }
 }
