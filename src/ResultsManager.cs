@@ -11,7 +11,7 @@ public class ResultsManager : MonoBehaviour
     public Transform headerParent, aResultParent;
     public Text points;
     public GameObject popUp;
-    private int p;
+    private int openResults;
     private string directory;
     private bool datosDescargados;
 
@@ -35,8 +35,7 @@ public class ResultsManager : MonoBehaviour
         for (int i = 0; i < resultados.Count; i++)
         {
             GameObject tempResultA = Instantiate(aResult, aResultParent);
-            bool temp = tempResultA.GetComponent<ASetOfResult>().newSetOfResult(resultados[i]);
-            if (temp) { p++; }
+            if (tempResultA.GetComponent<ASetOfResult>().newSetOfResult(resultados[i])) { openResults++; }
         }
 
         points.text = string.Empty;
@@ -57,8 +56,8 @@ public class ResultsManager : MonoBehaviour
         datosDescargados = true;
 
         //crear pop up
-        GameObject temp2 = Instantiate(popUp, GameObject.FindWithTag("Emergent").transform);
-        temp2.GetComponent<PopUp>().newPopUp("Please wait...", PopUp.INFORMATION);
+        GameObject waitPopUp = Instantiate(popUp, GameObject.FindWithTag("Emergent").transform);
+        waitPopUp.GetComponent<PopUp>().newPopUp("Please wait...", PopUp.INFORMATION);
 
         if (!System.IO.Directory.Exists(directory))
         {
@@ -66,7 +65,7 @@ public class ResultsManager : MonoBehaviour
         }
         // Appends to the file, so exporting again under the same FileName adds another full block
         // instead of overwriting.
-        System.IO.File.AppendAllText(directory + "/" + token.FileName + ".csv", String.Concat(DateTime.Today.ToShortDateString()) + "\r\n");
+        System.IO.File.AppendAllText(directory + "/" + token.FileName + ".csv", DateTime.Today.ToShortDateString() + "\r\n");
         System.IO.File.AppendAllText(directory + "/" + token.FileName + ".csv", token.Equipment + "\r\n");
         System.IO.File.AppendAllText(directory + "/" + token.FileName + ".csv", token.Test + "\r\n");
         System.IO.File.AppendAllText(directory + "/" + token.FileName + ".csv", token.Subject + "\r\n");
@@ -92,11 +91,11 @@ public class ResultsManager : MonoBehaviour
             System.IO.File.AppendAllText(directory + "/" + token.FileName + ".csv", resultadosExport[i][resultadosExport[i].Length - 1] + "\r\n");
         }
 
-        if (temp2 != null) { Destroy(temp2); }
+        if (waitPopUp != null) { Destroy(waitPopUp); }
 
         //crear pop up
-        GameObject temp = Instantiate(popUp, GameObject.FindWithTag("Emergent").transform);
-        temp.GetComponent<PopUp>().newPopUp("Data has been saved succesfully. The location of your experiment is: " + directory + "/", PopUp.INFORMATION);
+        GameObject savedPopUp = Instantiate(popUp, GameObject.FindWithTag("Emergent").transform);
+        savedPopUp.GetComponent<PopUp>().newPopUp("Data has been saved succesfully. The location of your experiment is: " + directory + "/", PopUp.INFORMATION);
         yield return 0;
     }
 
@@ -110,18 +109,18 @@ public class ResultsManager : MonoBehaviour
     /// </summary>
     public IEnumerator closeResults()
     {
-        if (datosDescargados == true)
+        if (datosDescargados)
         {
-            GameObject temp = Instantiate(popUp, GameObject.FindWithTag("Emergent").transform);
-            StartCoroutine(temp.GetComponent<PopUp>().newPopUpAutoDestroy(1.0f, "Please Wait..."));
+            GameObject waitPopUp = Instantiate(popUp, GameObject.FindWithTag("Emergent").transform);
+            StartCoroutine(waitPopUp.GetComponent<PopUp>().newPopUpAutoDestroy(1.0f, "Please Wait..."));
             yield return new WaitForSeconds(0.5f);
             gameObject.SetActive(false);
             Destroy(gameObject);
         }
         else
         {
-            GameObject temp = Instantiate(popUp, GameObject.FindWithTag("Emergent").transform);
-            temp.GetComponent<PopUp>().newPopUp("The results of this test have not yet been saved." +
+            GameObject warningPopUp = Instantiate(popUp, GameObject.FindWithTag("Emergent").transform);
+            warningPopUp.GetComponent<PopUp>().newPopUp("The results of this test have not yet been saved." +
                 "Press the download button to save results." +
                 "If you want to discard the results, press close again.", PopUp.CAUTION);
             datosDescargados = true;

@@ -263,13 +263,12 @@ public class SQLManager : MonoBehaviour {
                 {
                     while (reader.Read())
                     {
-                        List<string> temp = new List<string>();
+                        List<string> row = new List<string>();
                         for (int i = 0; i < reader.FieldCount; i++)
                         {
-                            string val = reader.GetString(i);
-                            temp.Add(val);
+                            row.Add(reader.GetString(i));
                         }
-                        result.Add(temp);
+                        result.Add(row);
                     }
                     dbconnection.Close();
                     reader.Close();
@@ -293,7 +292,7 @@ public class SQLManager : MonoBehaviour {
                 dbconnection.Open();
                 using (IDbCommand dbcmd = dbconnection.CreateCommand())
                 {
-                    string sqlQuery = "select * from " + table + " where " + field + System.String.Empty + bindComparison(dbcmd, "@value", condition, value, endCondition);
+                    string sqlQuery = "select * from " + table + " where " + field + bindComparison(dbcmd, "@value", condition, value, endCondition);
                     print("COMMAND:  " + sqlQuery);
                     dbcmd.CommandText = sqlQuery;
 
@@ -301,13 +300,12 @@ public class SQLManager : MonoBehaviour {
                     {
                         while (reader.Read())
                         {
-                            List<string> temp = new List<string>();
+                            List<string> row = new List<string>();
                             for (int i = 0; i < reader.FieldCount; i++)
                             {
-                                string val = reader.GetString(i);
-                                temp.Add(val);
+                                row.Add(reader.GetString(i));
                             }
-                            result.Add(temp);
+                            result.Add(row);
                         }
                         dbconnection.Close();
                         reader.Close();

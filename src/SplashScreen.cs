@@ -17,7 +17,7 @@ public class SplashScreen : MonoBehaviour {
         globalVersion.text = Main.globalVersion;
 
         // Screens shorter than 800 pixels get zero margins and set the static fixedRes flag, which
-        // no shown code clears.
+        // nothing clears.
         if (Screen.currentResolution.height < 800){
             fixW = 0;
             fixH = 0;
