@@ -97,17 +97,33 @@ public class Harness : IDisposable
         return Find<SoftSuiteConfig>();
     }
 
+    public static void Subject(SoftSuiteConfig window, string email, string name, string lastName)
+    {
+        window.correoUser.text = email;
+        window.nameUser.text = name;
+        window.lastNameUser.text = lastName;
+        window.newSubject();
+    }
+
+    public static void Group(SoftSuiteConfig window, string id, string name)
+    {
+        window.groupIdentifier.text = id;
+        window.groupName.text = name;
+        window.newGroup();
+    }
+
+    /// <summary>The text of a saved results file.</summary>
+    public static string ResultsCsv(string fileName)
+    {
+        return File.ReadAllText(Main.DocumentsPath + Main.pathResultsSoftSuite2 + "/" + fileName + ".csv");
+    }
+
     /// <summary>Enrols a subject and a group when there are none, fills the test form and starts
     /// the test of type typeIndex.</summary>
     public static void StartTest(SoftSuiteConfig window, int typeIndex, string fileName = "session")
     {
-        window.correoUser.text = "ann@lab.org";
-        window.nameUser.text = "Ann";
-        window.lastNameUser.text = "Lee";
-        window.newSubject();
-        window.groupIdentifier.text = "G1";
-        window.groupName.text = "Morning";
-        window.newGroup();
+        Subject(window, "ann@lab.org", "Ann", "Lee");
+        Group(window, "G1", "Morning");
         window.actualizarFormularioPrueba();
         window.typeTest.value = typeIndex;
         window.filenamer.text = fileName;

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -53,7 +52,7 @@ public class LinearTests
             Harness.Find<ResultsManager>().executeDownloadData();
             Assert.EndsWith("Goal Distance (mm),User Distance (mm),Traveled Distance (mm),Time (ms),Speed (mm/ms)\r\n \r\n" +
                 "Goal: 300,600,500,1000,0.500\r\nGoal: -200,100,500,250,2.000\r\n------,------,Total T:,1250,------\r\n",
-                File.ReadAllText(Main.DocumentsPath + Main.pathResultsSoftSuite2 + "/mirror.csv"));
+                Harness.ResultsCsv("mirror"));
         }
     }
 
@@ -98,7 +97,7 @@ public class LinearTests
             Assert.EndsWith("0,10042004", run.Device.Received);
             Harness.Find<ResultsManager>().executeDownloadData();
             Assert.EndsWith("Index,Goal Distance (mm),User Distance (mm),Time (ms),Speed (mm/ms)\r\n \r\n1," + goals[0] + ",437,874,0.500\r\n------,------,Total T:,874,------\r\n",
-                File.ReadAllText(Main.DocumentsPath + Main.pathResultsSoftSuite2 + "/random.csv"));
+                Harness.ResultsCsv("random"));
         }
     }
 

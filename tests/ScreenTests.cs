@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -10,7 +9,7 @@ public class ScreenTests
     static string Csv(string name)
     {
         Harness.Find<ResultsManager>().executeDownloadData();
-        string csv = File.ReadAllText(Main.DocumentsPath + Main.pathResultsSoftSuite2 + "/" + name + ".csv");
+        string csv = Harness.ResultsCsv(name);
         return csv.Substring(csv.IndexOf("Morning\r\n") + 9);
     }
 

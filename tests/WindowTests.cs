@@ -9,38 +9,23 @@ using Xunit;
 /// <summary>The instrument window's own jobs: subjects, groups, the test form, results, pop-ups.</summary>
 public class WindowTests
 {
-    static void Subject(SoftSuiteConfig window, string email, string name, string lastName)
-    {
-        window.correoUser.text = email;
-        window.nameUser.text = name;
-        window.lastNameUser.text = lastName;
-        window.newSubject();
-    }
-
-    static void Group(SoftSuiteConfig window, string id, string name)
-    {
-        window.groupIdentifier.text = id;
-        window.groupName.text = name;
-        window.newGroup();
-    }
-
     [Fact]
     public void SubjectsAndGroupsAreCreatedCheckedListedEditedAndDeleted()
     {
         using (var run = new Harness(1))
         {
             SoftSuiteConfig window = run.OpenWindow("0,0,0,20011");
-            Subject(window, "o'brien@lab.org", "Ann", "O'Brien");
+            Harness.Subject(window, "o'brien@lab.org", "Ann", "O'Brien");
             Assert.Equal("The subject has been created succesfully.", Harness.PopUpText);
             Assert.Equal("", window.correoUser.text);
-            Subject(window, "o'brien@lab.org", "Other", "Name");
+            Harness.Subject(window, "o'brien@lab.org", "Other", "Name");
             Assert.Equal("A subject using the email: \"o'brien@lab.org\" already exists.", Harness.PopUpText);
-            Subject(window, "x@lab.org", "", "Name");
+            Harness.Subject(window, "x@lab.org", "", "Name");
             Assert.Equal("It is necessary to fill in the fields to continue", Harness.PopUpText);
             Assert.Equal((Color32)PopUp.CAUTION, (Color32)Harness.All<PopUp>().Last().bodyPanel.GetComponent<Image>().color);
-            Group(window, "G'1", "Morning");
+            Harness.Group(window, "G'1", "Morning");
             Assert.Equal("The group has been created succesfully.", Harness.PopUpText);
-            Group(window, "G'1", "Evening");
+            Harness.Group(window, "G'1", "Evening");
             Assert.Equal("The group identified as \"G'1\" already exists.", Harness.PopUpText);
 
             window.listSubjects();
@@ -87,8 +72,8 @@ public class WindowTests
         using (var run = new Harness(1))
         {
             SoftSuiteConfig window = run.OpenWindow("0,0,0,20011");
-            Subject(window, "a@lab.org", "Ann", "Lee");
-            Group(window, "G1", "Morning");
+            Harness.Subject(window, "a@lab.org", "Ann", "Lee");
+            Harness.Group(window, "G1", "Morning");
             window.actualizarFormularioPrueba();
             Assert.Equal("Ann Lee", Assert.Single(window.sujetos.options).text);
             Assert.Equal("Morning", Assert.Single(window.grupos.options).text);
@@ -126,7 +111,7 @@ public class WindowTests
             string directory = Main.DocumentsPath + Main.pathResultsSoftSuite2;
             Assert.Equal("Data has been saved succesfully. The location of your experiment is: " + directory + "/", Harness.PopUpText);
             Assert.Equal(DateTime.Today.ToShortDateString() + "\r\nCard Sorting Box\r\nClassic\r\nAnn Lee\r\nMorning\r\nTrial,Card\r\n \r\n1,5,True\r\n2,7,False\r\n3,0,Null\r\n",
-                File.ReadAllText(directory + "/r1.csv"));
+                Harness.ResultsCsv("r1"));
             results.closeResultPublicAccess();
             run.Run(0.6f);
             Assert.True(results == null);
